@@ -98,6 +98,8 @@ public class DeviceDrone
         bool is_toast = false;
         string ts = "";
         bool is_response = false;
+        string ress = "";
+        int resi = 0;
 
         lock (mThreadLock)
         {
@@ -127,13 +129,17 @@ public class DeviceDrone
             {
                 mThreadLocalResponseValid = false;
                 is_response = true;
-                string ress = mThreadLocalResponseText;
-                int resi = mThreadLocalResponseValue;
+                ress = mThreadLocalResponseText;
+                resi = mThreadLocalResponseValue;
             }
         }
         if(is_toast)
         {
             MyToast.Show(mApp, ts);
+        }
+        if(is_response)
+        {
+            mApp.setStatus(ress, resi, 3f);
         }
     }
 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +38,26 @@ public class Run
             mTime += 1 / 60f;
             Engine.Frame(mTime);
         }
+    }
+
+    //One datagram to the app's receive port, as the drone sends it
+    public void Send(byte[] aDatagram)
+    {
+        UdpClient drone = new UdpClient();
+        drone.Send(aDatagram, aDatagram.Length, "127.0.0.1", mReceivePort);
+        drone.Close();
+    }
+
+    //The receive thread may not listen yet: the datagram is sent again each frame until the app has read it
+    public void SendUntil(byte[] aDatagram, Func<bool> aRead)
+    {
+        for (int i = 0; i < 250 && !aRead(); i++)
+        {
+            Send(aDatagram);
+            Thread.Sleep(20);
+            Frames(1);
+        }
+        Assert.True(aRead());
     }
 
     public string Log()
