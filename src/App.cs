@@ -32,6 +32,7 @@ public class App : MonoBehaviour
     [HideInInspector] public Options mOptions;
     [HideInInspector] public SensorMaster mSensorMaster;
     [HideInInspector] public DeviceDrone mDeviceDrone;
+    [HideInInspector] public DevicePointer mDevicePointer;
     [HideInInspector] public Map mMap;
 
     [HideInInspector] public Canvas mMainCanvas;
@@ -115,11 +116,14 @@ public class App : MonoBehaviour
         mOptions = new Options();
         mSensorMaster = new SensorMaster();
         mDeviceDrone = new DeviceDrone();
+        mDevicePointer = new DevicePointer();
         mMap = new Map();
 
         mOptions.Init(this);
         mSensorMaster.Init(this);
         mDeviceDrone.Init(this);
+        mDevicePointer.Init();
+        mDevicePointer.Start();
         mMap.Init(this);
 
         //After App is initialized, load the main scene
@@ -269,6 +273,7 @@ public class App : MonoBehaviour
     void UpdateFrame()
     {
         mDeviceDrone.Check();
+        mDevicePointer.Step();
     }
 
     void Update1Sec()

@@ -13,7 +13,7 @@ namespace UnityEngine
         public static Action<string> mMakeScene;
         internal static List<IEnumerator> mCoroutines = new List<IEnumerator>();
 
-        //One frame: the time, a pending scene load, each MonoBehaviour's Update, then the coroutines that waited for this frame
+        //One frame: the time, a pending scene load, each MonoBehaviour's Update, the coroutines that waited for this frame, then the mouse's press or release is over
         public static void Frame(float aTime)
         {
             List<IEnumerator> waiting = new List<IEnumerator>(mCoroutines);
@@ -36,6 +36,8 @@ namespace UnityEngine
                     mCoroutines.Remove(routine);
                 }
             }
+            Input.mButtonDown = false;
+            Input.mButtonUp = false;
         }
 
         //A fresh player: no objects, coroutines, scene callbacks or PlayerPrefs, time 0
