@@ -62,7 +62,7 @@ public static class Drone
                 break;
             default: throw new ArgumentException(aLine);
         }
-        if (words.Length != doubles + 1 && doubles > 0)
+        if (doubles > 0 && words.Length != doubles + 1)
         {
             throw new ArgumentException(aLine);
         }
