@@ -90,7 +90,10 @@ public class DeviceDrone
         {
             mThread.Abort();
         }
-        mReceivingClient.Close();
+        if (mReceivingClient != null)
+        {
+            mReceivingClient.Close();
+        }
     }
 
     public void Check()
@@ -293,11 +296,12 @@ public class DeviceDrone
 
         //Send packet
 
-        UdpClient cli = new UdpClient();
-        cli.EnableBroadcast = true;
-        IPEndPoint ep = new IPEndPoint(IPAddress.Parse(mApp.mOptions.pref_network_broadcastIP), mApp.mOptions.pref_network_broadcastPort);
-        cli.Send(bytes, bytes.Length, ep);
-        cli.Close();
+        using (UdpClient cli = new UdpClient())
+        {
+            cli.EnableBroadcast = true;
+            IPEndPoint ep = new IPEndPoint(IPAddress.Parse(mApp.mOptions.pref_network_broadcastIP), mApp.mOptions.pref_network_broadcastPort);
+            cli.Send(bytes, bytes.Length, ep);
+        }
     }
 
     public void SendCommand(int aCommand, double aParam0, double aParam1, double aParam2, double aParam3, double aParam4, double aParam5, double aParam6, double aParam7)
@@ -327,11 +331,12 @@ public class DeviceDrone
 
         //Send packet
 
-        UdpClient cli = new UdpClient();
-        cli.EnableBroadcast = true;
-        IPEndPoint ep = new IPEndPoint(IPAddress.Parse(mApp.mOptions.pref_network_broadcastIP), mApp.mOptions.pref_network_broadcastPort);
-        cli.Send(bytes, bytes.Length, ep);
-        cli.Close();
+        using (UdpClient cli = new UdpClient())
+        {
+            cli.EnableBroadcast = true;
+            IPEndPoint ep = new IPEndPoint(IPAddress.Parse(mApp.mOptions.pref_network_broadcastIP), mApp.mOptions.pref_network_broadcastPort);
+            cli.Send(bytes, bytes.Length, ep);
+        }
     }
 
 
