@@ -197,7 +197,7 @@ public class App : MonoBehaviour
 
         //Change camera rect to sit on top of the multiscreenbottom
         float cameraHeight = (mScaledHeight - bottomHeight - topHeight);
-        mCamera.rect = new Rect(0.0f, (topHeight + bottomHeight) / (float)mScaledHeight, 1.0f, (float)cameraHeight / (float)mScaledHeight);
+        mCamera.rect = new Rect(0.0f, (topHeight + bottomHeight) / mScaledHeight, 1.0f, cameraHeight / mScaledHeight);
 
 
         setStatus("", 0, 3600f);

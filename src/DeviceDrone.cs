@@ -186,27 +186,27 @@ public class DeviceDrone
                             case PC_STREAM_GPS:
                                 mThreadLocalGPSValid = true;
                                 mThreadLocalGPSTS = ts;
-                                mThreadLocalGPSLat = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN);
-                                mThreadLocalGPSLon = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 8);
-                                mThreadLocalGPSAlt = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 16);
+                                mThreadLocalGPSLat = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN);
+                                mThreadLocalGPSLon = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 8);
+                                mThreadLocalGPSAlt = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 16);
                                 doffs += HYPERIONCOM_PACKETSIZE_COMMAND;
                                 break;
                             case PC_STREAM_POSE:
                                 mThreadLocalPoseValid = true;
                                 mThreadLocalPoseTS = ts;
-                                mThreadLocalPoseX = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 0);
-                                mThreadLocalPoseY = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 8);
-                                mThreadLocalPoseZ = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 16);
-                                mThreadLocalPoseRPY0 = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 24);
-                                mThreadLocalPoseRPY1 = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 32);
-                                mThreadLocalPoseRPY2 = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 40);
+                                mThreadLocalPoseX = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 0);
+                                mThreadLocalPoseY = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 8);
+                                mThreadLocalPoseZ = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 16);
+                                mThreadLocalPoseRPY0 = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 24);
+                                mThreadLocalPoseRPY1 = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 32);
+                                mThreadLocalPoseRPY2 = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 40);
                                 doffs += HYPERIONCOM_PACKETSIZE_COMMAND;
                                 break;
                             case PC_STREAM_ENV:
                                 mThreadLocalEnvValid = true;
                                 mThreadLocalEnvTS = ts;
-                                mThreadLocalEnvTemp = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 0);
-                                mThreadLocalEnvBattery = (double)BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 8);
+                                mThreadLocalEnvTemp = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 0);
+                                mThreadLocalEnvBattery = BitConverter.ToDouble(data, doffs + HYPERIONCOM_PACKETSIZE_MIN + 8);
                                 doffs += HYPERIONCOM_PACKETSIZE_COMMAND;
                                 break;
                             case PC_TOAST:
@@ -226,7 +226,7 @@ public class DeviceDrone
                                 if (type < 0)
                                 {
                                     mThreadLocalResponseValid = true;
-                                    mThreadLocalResponseValue = (int)BitConverter.ToInt32(data, doffs + HYPERIONCOM_PACKETSIZE_MIN);
+                                    mThreadLocalResponseValue = BitConverter.ToInt32(data, doffs + HYPERIONCOM_PACKETSIZE_MIN);
                                     if (mThreadLocalResponseValue < 0)
                                     {
                                         mThreadLocalResponseText = "Command ERROR";
@@ -320,14 +320,14 @@ public class DeviceDrone
         mSendIter++;
         BitConverter.GetBytes(mSendIter).CopyTo(bytes, 12);
         BitConverter.GetBytes(MyUtils.timestamp).CopyTo(bytes, 16);
-        BitConverter.GetBytes((double)aParam0).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 0);
-        BitConverter.GetBytes((double)aParam1).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 8);
-        BitConverter.GetBytes((double)aParam2).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 16);
-        BitConverter.GetBytes((double)aParam3).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 24);
-        BitConverter.GetBytes((double)aParam4).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 32);
-        BitConverter.GetBytes((double)aParam5).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 40);
-        BitConverter.GetBytes((double)aParam6).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 48);
-        BitConverter.GetBytes((double)aParam7).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 56);
+        BitConverter.GetBytes(aParam0).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 0);
+        BitConverter.GetBytes(aParam1).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 8);
+        BitConverter.GetBytes(aParam2).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 16);
+        BitConverter.GetBytes(aParam3).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 24);
+        BitConverter.GetBytes(aParam4).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 32);
+        BitConverter.GetBytes(aParam5).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 40);
+        BitConverter.GetBytes(aParam6).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 48);
+        BitConverter.GetBytes(aParam7).CopyTo(bytes, HYPERIONCOM_PACKETSIZE_MIN + 56);
 
         //Send packet
 
