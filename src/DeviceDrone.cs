@@ -99,7 +99,7 @@ public class DeviceDrone
     public void Check()
     {
         bool is_toast = false;
-        string ts = "";
+        string toastText = "";
         bool is_response = false;
         string ress = "";
         int resi = 0;
@@ -126,7 +126,7 @@ public class DeviceDrone
             {
                 mThreadLocalToastValid = false;
                 is_toast = true;
-                ts =  mThreadLocalToastText;
+                toastText =  mThreadLocalToastText;
             }
             if(mThreadLocalResponseValid)
             {
@@ -138,7 +138,7 @@ public class DeviceDrone
         }
         if(is_toast)
         {
-            MyToast.Show(mApp, ts);
+            MyToast.Show(mApp, toastText);
         }
         if(is_response)
         {
@@ -211,15 +211,15 @@ public class DeviceDrone
                                 break;
                             case PC_TOAST:
                                 UnityEngine.Debug.Log("DeviceDrone.WaitForData got TOAST");
-                                string toastt = "";
+                                string toastText = "";
                                 for(int i = 0; i < 64; i++)
                                 {
                                     byte c = data[doffs + HYPERIONCOM_PACKETSIZE_MIN + i];
                                     if(c == 10 || c == 13 || c == 0) { break; }
-                                    toastt += ( (char)c ).ToString();
+                                    toastText += ( (char)c ).ToString();
                                 }
                                 mThreadLocalToastValid = true;
-                                mThreadLocalToastText = toastt;
+                                mThreadLocalToastText = toastText;
                                 doffs += HYPERIONCOM_PACKETSIZE_COMMAND;
                                 break;
                             default:
